@@ -1,0 +1,42 @@
+using System.Windows;
+
+namespace NoahESDataMigratorGUI.ViewModels
+{
+    class NoahLoginWindowViewModel : ViewModelBase
+    {
+        #region fields
+
+        private ViewModelContext<NoahLoginViewModelDTO> _viewModelContext;
+        private Window _window;
+        /// <summary>
+        /// The _viewModel field and the public ViewModel auto-property are separate, so setting one
+        /// does not change the other.
+        /// </summary>
+        private IViewModel _viewModel;
+
+        #endregion
+
+        #region constructors
+
+        internal NoahLoginWindowViewModel(ViewModelContext<NoahLoginViewModelDTO> viewModelContext, Window window)
+        {
+
+        }
+
+        #endregion
+
+        #region event handlers
+
+        private void _viewModelContext_OnClose()
+        {
+
+        }
+        #endregion
+
+        #region public properties
+
+        public IViewModel ViewModel { get; set; }
+
+        #endregion
+    }
+}
