@@ -48,10 +48,9 @@ namespace NoahESDataMigratorGUI.ViewModels
         public int PatientsProgressCount { get; }
 
         /// <summary>
-        /// Reads the exporter's latest status on every access and becomes true once inProgress is
-        /// false; a null exporter makes it throw.
+        /// Reads the exporter's Finished on every access; a null exporter makes it throw.
         /// </summary>
-        public bool Finished => !_nhaxMultiFileExporter.LastReturnedStatus.inProgress;
+        public bool Finished => _nhaxMultiFileExporter.Finished;
 
         public string ExportText
         {

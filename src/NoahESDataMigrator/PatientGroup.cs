@@ -1,0 +1,7 @@
+namespace PRIVEVEX.Noah.NoahESDataMigrator
+{
+    public class PatientGroup
+    {
+        public string Name { get; set; }
+    }
+}

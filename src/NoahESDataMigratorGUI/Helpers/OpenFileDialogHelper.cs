@@ -1,0 +1,9 @@
+namespace NoahESDataMigratorGUI.Helpers
+{
+    public static class OpenFileDialogHelper
+    {
+        public static void Clear()
+        {
+        }
+    }
+}
