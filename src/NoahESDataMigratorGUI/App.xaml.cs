@@ -1,9 +1,12 @@
+using System;
+using System.IO;
 using System.Windows;
 using System.Windows.Shell;
 using System.Windows.Threading;
 using log4net;
 using NoahESDataMigratorGUI.Helpers;
 using NoahESDataMigratorGUI.ViewModels;
+using NoahESDataMigratorGUI.Views;
 
 namespace NoahESDataMigratorGUI
 {
@@ -14,6 +17,14 @@ namespace NoahESDataMigratorGUI
     {
         private void Application_Startup(object sender, StartupEventArgs e)
         {
+            Costura.AssemblyLoader.Attach();
+
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "NoahESDataMigratorGUI");
+            Directory.CreateDirectory(folder);
+            var settings = Settings.FromXmlFile(Path.Combine(folder, "AutoSave.xml"));
+            Exit += (s, args) => settings.ToXmlFile();
+
+            new MainWindow(settings).Show();
         }
 
         /// <summary>

@@ -1,6 +1,8 @@
 using PRIVEVEX.Noah.NoahESDataMigrator;
+using NoahESDataMigratorGUI.Helpers;
 using NoahESDataMigratorGUI.Nhax;
 using System;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
@@ -22,6 +24,7 @@ namespace NoahESDataMigratorGUI.ViewModels
         private string _exportText;
         private string _buttonText;
         private ICommand _stopCommand;
+        private Task _exportTask;
 
         #endregion
 
@@ -29,7 +32,19 @@ namespace NoahESDataMigratorGUI.ViewModels
 
         internal NhaxProgressWindowViewModel(NhaxMultiFileExporter nhaxMultiFileExporter, Window window)
         {
+            _nhaxMultiFileExporter = nhaxMultiFileExporter;
+            _window = window;
 
+            _stopCommand = new DelegateCommand(OnStopClicked, CanStop);
+            StopCommand = _stopCommand;
+            ButtonText = "Stop";
+            ExportText = "The patients are being exported to NHAX files.";
+
+            _exportTask = Task.Run(() => _nhaxMultiFileExporter.Export());
+
+            _timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(500) };
+            _timer.Tick += _timer_Tick;
+            _timer.Start();
         }
 
         /// <summary>
@@ -37,15 +52,26 @@ namespace NoahESDataMigratorGUI.ViewModels
         /// </summary>
         private void _timer_Tick(object sender, EventArgs e)
         {
+            OnPropertyChanged(nameof(PatientsTotalCount));
+            OnPropertyChanged(nameof(PatientsProgressCount));
+            OnPropertyChanged(nameof(ProgressText));
 
+            // The task ends when Export has returned, and also when it has thrown.
+            if (!_exportTask.IsCompleted) return;
+
+            _timer.Stop();
+            ExportText = _exportTask.IsFaulted
+                ? _exportTask.Exception.InnerException.Message
+                : "Files written:" + Environment.NewLine + string.Join(Environment.NewLine, _nhaxMultiFileExporter.Filenames);
+            ButtonText = "Close";
         }
         #endregion
 
         #region public properties
 
-        public int PatientsTotalCount { get; }
+        public int PatientsTotalCount => _nhaxMultiFileExporter.PatientsTotalCount;
 
-        public int PatientsProgressCount { get; }
+        public int PatientsProgressCount => _nhaxMultiFileExporter.PatientsProgressCount;
 
         /// <summary>
         /// Reads the exporter's Finished on every access; a null exporter makes it throw.
@@ -60,11 +86,11 @@ namespace NoahESDataMigratorGUI.ViewModels
             }
             private set
             {
-                _exportText = value;
+                UpdateValue(ref _exportText, value);
             }
         }
 
-        public string ProgressText { get; }
+        public string ProgressText => _nhaxMultiFileExporter.ProgressText;
 
         public string ButtonText
         {
@@ -74,7 +100,7 @@ namespace NoahESDataMigratorGUI.ViewModels
             }
             private set
             {
-                _buttonText = value;
+                UpdateValue(ref _buttonText, value);
             }
         }
 
@@ -94,6 +120,14 @@ namespace NoahESDataMigratorGUI.ViewModels
 
         private void OnStopClicked()
         {
+            if (Finished)
+            {
+                _window.Close();
+            }
+            else
+            {
+                _nhaxMultiFileExporter.Abort();
+            }
         }
 
         #endregion

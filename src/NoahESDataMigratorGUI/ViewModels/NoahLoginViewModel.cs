@@ -1,4 +1,5 @@
 using BusinessSystemExternalControlsLibrary.Implementation;
+using NoahESDataMigratorGUI.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,7 +47,28 @@ namespace NoahESDataMigratorGUI.ViewModels
 
         internal NoahLoginViewModel(ViewModelContext<NoahLoginViewModelDTO> viewModelContext)
         {
+            _viewModelContext = viewModelContext;
 
+            _businessSystemSettings = BusinessSystemSettings.Load();
+            _serverProfiles = _businessSystemSettings.ServerProfiles;
+            _lastLoggedInUserName = _businessSystemSettings.LastLoggedInUserName;
+
+            UserName = _lastLoggedInUserName;
+            ServerProfile = _serverProfiles.FirstOrDefault();
+            ServerProfileName = ServerProfile?.name;
+
+            UserNameVisibility = Visibility.Visible;
+            UserNameEnabled = true;
+            PasswordVisibility = Visibility.Visible;
+
+            _okCommand = new DelegateCommand(OnOkClicked);
+            OkCommand = _okCommand;
+            _cancelCommand = new DelegateCommand(OnCancelClicked);
+            CancelCommand = _cancelCommand;
+
+            _timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(200) };
+            _timer.Tick += Timer_Tick;
+            _timer.Start();
         }
 
         /// <summary>
@@ -54,7 +76,7 @@ namespace NoahESDataMigratorGUI.ViewModels
         /// </summary>
         private void Timer_Tick(object sender, EventArgs e)
         {
-
+            ServerProfile = _serverProfiles.FirstOrDefault(x => x.name == ServerProfileName);
         }
         #endregion
 
@@ -151,6 +173,14 @@ namespace NoahESDataMigratorGUI.ViewModels
 
         private void OnOkClicked()
         {
+            var dto = _viewModelContext.DataTransferObject;
+            dto.UserName = UserName;
+            dto.Password = Password;
+            dto.ServerProfile = ServerProfile;
+            dto.DialogResult = true;
+
+            _timer.Stop();
+            _viewModelContext.Close();
         }
 
 
@@ -158,6 +188,10 @@ namespace NoahESDataMigratorGUI.ViewModels
 
         private void OnCancelClicked()
         {
+            _viewModelContext.DataTransferObject.DialogResult = false;
+
+            _timer.Stop();
+            _viewModelContext.Close();
         }
         #endregion
     }

@@ -20,16 +20,24 @@ namespace NoahESDataMigratorGUI.ViewModels
 
         internal NoahLoginWindowViewModel(ViewModelContext<NoahLoginViewModelDTO> viewModelContext, Window window)
         {
+            _viewModelContext = viewModelContext;
+            _window = window;
+            _viewModelContext.OnClose += _viewModelContext_OnClose;
 
+            _viewModel = new NoahLoginViewModel(viewModelContext);
+            ViewModel = _viewModel;
         }
 
         #endregion
 
         #region event handlers
 
+        /// <summary>
+        /// Setting DialogResult closes the dialog.
+        /// </summary>
         private void _viewModelContext_OnClose()
         {
-
+            _window.DialogResult = _viewModelContext.DataTransferObject.DialogResult;
         }
         #endregion
 

@@ -1,5 +1,7 @@
 using PRIVEVEX.Noah.NoahESDataMigrator;
+using NoahESDataMigratorGUI.Helpers;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 
@@ -24,6 +26,15 @@ namespace NoahESDataMigratorGUI.ViewModels
         internal PatientGroupViewModel(PatientGroup[] groups,
                                  Window window)
         {
+            _window = window;
+            _groups = new List<PatientGroup>(groups);
+            Groups = _groups;
+            SelectedGroup = _groups.FirstOrDefault();
+
+            _cancelCommand = new DelegateCommand(OnCancelClicked, CanCancel);
+            CancelCommand = _cancelCommand;
+            _continueCommand = new DelegateCommand(OnContinueClicked, CanContinue);
+            ContinueCommand = _continueCommand;
         }
 
         #endregion
@@ -53,6 +64,7 @@ namespace NoahESDataMigratorGUI.ViewModels
 
         private void OnCancelClicked()
         {
+            _window.DialogResult = false;
         }
 
         public ICommand ContinueCommand { get; }
@@ -65,8 +77,12 @@ namespace NoahESDataMigratorGUI.ViewModels
             return true;
         }
 
+        /// <summary>
+        /// The caller reads SelectedGroup once the dialog has closed.
+        /// </summary>
         private void OnContinueClicked()
         {
+            _window.DialogResult = true;
         }
         #endregion
     }

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using NoahESDataMigratorGUI.ViewModels;
@@ -16,8 +17,7 @@ namespace NoahESDataMigratorGUI.Views
         /// </summary>
         public ExecutionView()
         {
-            // Both handlers below are empty, so neither the password box nor the hyperlink
-            // triggers anything from code-behind.
+            // The hyperlink opens its target; the password box handler below is empty.
             InitializeComponent();
         }
 
@@ -33,6 +33,7 @@ namespace NoahESDataMigratorGUI.Views
         /// </summary>
         private void Hyperlink_OnRequestNavigate(object sender, RequestNavigateEventArgs e)
         {
+            Process.Start(e.Uri.AbsoluteUri);
         }
     }
 

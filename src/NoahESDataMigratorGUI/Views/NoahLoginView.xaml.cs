@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using NoahESDataMigratorGUI.ViewModels;
 
 namespace NoahESDataMigratorGUI.Views
 {
@@ -13,8 +14,8 @@ namespace NoahESDataMigratorGUI.Views
         /// </summary>
         public NoahLoginView()
         {
-            // PasswordBox.Password cannot be data-bound, and the PasswordChanged handler below
-            // does nothing with the typed value.
+            // PasswordBox.Password cannot be data-bound, so the PasswordChanged handler below
+            // hands the typed value to the view model.
             InitializeComponent();
         }
 
@@ -25,6 +26,10 @@ namespace NoahESDataMigratorGUI.Views
         // <param name="e"></param>
         private void PasswordBox_OnPasswordChanged(object sender, RoutedEventArgs e)
         {
+            if (DataContext is NoahLoginViewModel viewModel)
+            {
+                viewModel.Password = ((PasswordBox)sender).Password;
+            }
         }
     }
 }
