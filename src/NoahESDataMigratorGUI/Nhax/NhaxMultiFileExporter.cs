@@ -42,7 +42,8 @@ namespace NoahESDataMigratorGUI.Nhax
         public void Export()
         {
             // With no patients, no file is opened. CompleteExport then has no current file,
-            // SizeOfFile returns 0, and the size check cannot throw.
+            // SizeOfFile returns 0, and the size check cannot throw. Every export ends with
+            // CompleteExport, which writes the last file.
             _patientsTotalCount = GetPatientsCount();
 
             if (_patientsTotalCount > 0)
@@ -70,15 +71,13 @@ namespace NoahESDataMigratorGUI.Nhax
                         _nhaxMultiWriter.ExportPatient(patientId);
                     }
 
-                    _finished = true;
-
                     page++;
                 }
             }
-            else
-            {
-                _nhaxMultiWriter.CompleteExport();
-            }
+
+            _finished = true;
+
+            _nhaxMultiWriter.CompleteExport();
         }
 
         public int PatientsTotalCount => _patientsTotalCount;

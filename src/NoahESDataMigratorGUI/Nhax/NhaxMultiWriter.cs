@@ -54,7 +54,8 @@ namespace NoahESDataMigratorGUI.Nhax
             if (!_patientIdsToExport.Contains(patientId)) _patientIdsToExport.Add(patientId);
 
             // When the limit has been passed, the file is closed and the id only stays queued. It
-            // is written on the next call, into the new file, together with that call's id.
+            // is written into the new file on the next call, together with that call's id, or by
+            // CompleteExport.
             if (ShouldBeFinalized())
             {
                 FinalizeExportAndCheckForSize();
@@ -95,7 +96,7 @@ namespace NoahESDataMigratorGUI.Nhax
                         _patientIdsInCurrentFile.Add(patientId);
                 }
 
-                _exportedPatientsCount = _nhaxwriter.ExportPatientsAndActions(_patientIdsToExport);
+                _exportedPatientsCount += _nhaxwriter.ExportPatientsAndActions(_patientIdsToExport);
 
                 _patientIdsToExport.Clear();
             }
@@ -166,8 +167,14 @@ namespace NoahESDataMigratorGUI.Nhax
             _fileCount++;
         }
 
+        /// <summary>
+        /// Writes the patients still queued, finishes the open file, then checks its size.
+        /// </summary>
         public void CompleteExport()
         {
+            if (_patientIdsToExport != null && _patientIdsToExport.Count > 0) ExportPatients();
+            if (_nhaxwriter != null) FinalizeExport();
+
             var size = SizeOfFile(CurrentFilename);
 
             if (_maxBytesPerFile > 0 && size > _maxBytesPerFile)
@@ -192,8 +199,9 @@ namespace NoahESDataMigratorGUI.Nhax
 
         private void DeleteCurrentFile()
         {
-            // Removing the name makes CurrentFilename point to the previous file, or to "" when
-            // none remain.
+            // The file is deleted from disk; removing its name makes CurrentFilename point to the
+            // previous file, or to "" when none remain.
+            File.Delete(CurrentFilename);
             _filenames.Remove(CurrentFilename);
             _nhaxwriter = null;
         }
