@@ -25,6 +25,32 @@ namespace NoahESDataMigratorGUI.Tests
             Assert.False(settings.AdvancedEnabled);
             Assert.Null(settings.IsNhaxGenerated);
             Assert.Equal(filename, settings.SettingsFilename);
+            File.Delete(filename);
+        }
+
+        [Fact]
+        public void AMissingFileGivesDefaultsThatAreSavedThere()
+        {
+            var filename = NewFilename();
+
+            var settings = Settings.FromXmlFile(filename);
+
+            Assert.Equal(filename, settings.SettingsFilename);
+            Assert.Null(settings.LatestNhaxGeneration);
+            Assert.Null(settings.SimpleEnabled);
+            settings.ToXmlFile();
+            Assert.True(File.Exists(filename));
+            File.Delete(filename);
+        }
+
+        [Fact]
+        public void AMalformedFileThrows()
+        {
+            var filename = NewFilename();
+            File.WriteAllText(filename, "<AutoSaveFile><SimpleEnabled>");
+
+            Assert.Throws<InvalidOperationException>(() => Settings.FromXmlFile(filename));
+            File.Delete(filename);
         }
     }
 }

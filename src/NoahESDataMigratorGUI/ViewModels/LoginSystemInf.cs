@@ -17,7 +17,7 @@ namespace NoahESDataMigratorGUI.ViewModels
 
         /// <summary>
         /// DefaultUserID has no parameter in either long constructor and can be set only through
-        /// the field.
+        /// the field or copied from a Noah4LoginSystemInf.
         /// </summary>
         public int DefaultUserID;
         public int LockAccountAfterBadAtempts;
@@ -57,6 +57,28 @@ namespace NoahESDataMigratorGUI.ViewModels
 
         public LoginSystemInf(NoahSystemCS_SharedLib.Noah4LoginSystemInf n4lsi)
         {
+            LoginSystemEnabled = n4lsi.LoginSystemEnabled;
+            DefaultUserID = n4lsi.DefaultUserID;
+            LockAccountAfterBadAtempts = n4lsi.LockAccountAfterBadAtempts;
+            PasswordNeverExpires = n4lsi.PasswordNeverExpires;
+            PasswordExpiresAfter = n4lsi.PasswordExpiresAfter;
+            ForcePasswordChange = n4lsi.ForcePasswordChange;
+            PasswordReminder = n4lsi.PasswordReminder;
+            ForceStrongPassword = n4lsi.ForceStrongPassword;
+            UseNoahLogin = n4lsi.UseNoahLogin;
+            UseActiveDirectory = n4lsi.UseActiveDirectory;
+            UseOpenID = n4lsi.UseOpenID;
+            OpenIDClientId = n4lsi.OpenIDClientId;
+            OpenIDResource = n4lsi.OpenIDResource;
+            OpenIDAuthority = n4lsi.OpenIDAuthority;
+            OpenIDRedirectUrl = n4lsi.OpenIDRedirectUrl;
+            RoleOrGroupAdministrator = n4lsi.RoleOrGroupAdministrator;
+            RoleOrGroupLevel1User = n4lsi.RoleOrGroupLevel1User;
+            RoleOrGroupLevel2User = n4lsi.RoleOrGroupLevel2User;
+            AllowCreateUserAtLogon = n4lsi.AllowCreateUserAtLogon;
+            RequireExportPassword = n4lsi.RequireExportPassword;
+            RequireExportNote = n4lsi.RequireExportNote;
+            SaveData = n4lsi.SaveData;
         }
 
         public LoginSystemInf(
@@ -82,10 +104,32 @@ namespace NoahESDataMigratorGUI.ViewModels
             bool requireExportNote,
             bool saveData)
         {
+            LoginSystemEnabled = loginSystemEnabled;
+            LockAccountAfterBadAtempts = lockAccountAfterBadAtempts;
+            PasswordNeverExpires = passwordNeverExpires;
+            PasswordExpiresAfter = passwordExpiresAfter;
+            ForcePasswordChange = forcePasswordChange;
+            PasswordReminder = passwordReminder;
+            ForceStrongPassword = forceStrongPassword;
+            UseNoahLogin = useNoahLogin;
+            UseActiveDirectory = useActiveDirectory;
+            UseOpenID = useOpenID;
+            OpenIDClientId = openIDClientId;
+            OpenIDResource = openIDResource;
+            OpenIDAuthority = openIDAuthority;
+            OpenIDRedirectUrl = openIDRedirectUrl;
+            RoleOrGroupAdministrator = roleOrGroupAdministrator;
+            RoleOrGroupLevel1User = roleOrGroupLevel1User;
+            RoleOrGroupLevel2User = roleOrGroupLevel2User;
+            AllowCreateUserAtLogon = allowCreateUserAtLogon;
+            RequireExportPassword = requireExportPassword;
+            RequireExportNote = requireExportNote;
+            SaveData = saveData;
         }
 
         /// <summary>
-        /// Identical to the overload above, except that it takes no saveData argument.
+        /// Identical to the overload above, except that it takes no saveData argument and leaves
+        /// SaveData at its default, false.
         /// </summary>
         public LoginSystemInf(
             bool loginSystemEnabled,
@@ -108,6 +152,9 @@ namespace NoahESDataMigratorGUI.ViewModels
             bool allowCreateUserAtLogon,
             bool requireExportPassword,
             bool requireExportNote)
+            : this(loginSystemEnabled, lockAccountAfterBadAtempts, passwordNeverExpires, passwordExpiresAfter, forcePasswordChange, passwordReminder, forceStrongPassword,
+                   useNoahLogin, useActiveDirectory, useOpenID, openIDClientId, openIDResource, openIDAuthority, openIDRedirectUrl,
+                   roleOrGroupAdministrator, roleOrGroupLevel1User, roleOrGroupLevel2User, allowCreateUserAtLogon, requireExportPassword, requireExportNote, false)
         {
         }
     }
