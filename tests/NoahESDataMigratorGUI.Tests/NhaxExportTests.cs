@@ -143,8 +143,9 @@ namespace NoahESDataMigratorGUI.Tests
         public void PatientAndActionReadsFindTheRowsOfTheDatabase()
         {
             AddPatient(7);
-            Assert.Equal(7, NewExporter(1000, 0).GetNoah4Patient(7).patid);
-            Assert.Null(NewExporter(1000, 0).GetNoah4Patient(8));
+            var allAtOnce = NewExporter(1000, 0);
+            Assert.Equal(7, allAtOnce.GetNoah4Patient(7).patid);
+            Assert.Null(allAtOnce.GetNoah4Patient(8));
 
             foreach (var table in Tables.Skip(3))
             {
@@ -152,7 +153,6 @@ namespace NoahESDataMigratorGUI.Tests
             }
             Execute("INSERT INTO fdm_histakt (pat_nr) VALUES (7)");
             // Two fdm_akt rows and one row in each of the six other tables.
-            var allAtOnce = NewExporter(1000, 0);
             Assert.Equal(8, allAtOnce.GetActionsForPatient(7).Count);
             Assert.Null(allAtOnce.Exception);
 
