@@ -86,8 +86,10 @@ namespace Costura
                     continue;
                 }
 
-                var pk1 = assemblyName.GetPublicKeyToken();
-                var pk2 = name.GetPublicKeyToken();
+                // A name without a token, such as a partial name, gives null; it counts as an
+                // empty token.
+                var pk1 = assemblyName.GetPublicKeyToken() ?? new byte[0];
+                var pk2 = name.GetPublicKeyToken() ?? new byte[0];
 
                 // Tokens of different lengths, such as an unsigned assembly against a signed
                 // request, are a mismatch without comparing bytes.

@@ -19,7 +19,7 @@ namespace NoahESDataMigratorGUI
         private bool? _advancedEnabled;
         private bool? _isNhaxGenerated;
         // This is for development and set it false when you commit it
-        private bool _allowAllEnvironments = true;
+        private bool _allowAllEnvironments = false;
         // Show the himsa-related feactures if its value is true
         private bool _himsaVisible = true;
 

@@ -92,6 +92,7 @@ namespace NoahESDataMigratorGUI.Tests
             Assert.True(exporter.Finished);
             Assert.Equal(25, exporter.PatientsTotalCount);
             Assert.Equal(25, exporter.PatientsProgressCount);
+            Assert.Empty(exporter.GetAllFailedExportPatientIds());
         }
 
         [Fact]
@@ -107,7 +108,7 @@ namespace NoahESDataMigratorGUI.Tests
         }
 
         [Fact]
-        public void AFileOverTheMaximumIsDeletedAndItsLastPatientRecorded()
+        public void AFileOverTheMaximumIsDeletedAndItsPatientsRecorded()
         {
             // An intended size of one byte closes the file after each call: the files hold
             // [1], [2, 3] and [4]; the second and the last are over the maximum.
@@ -123,7 +124,10 @@ namespace NoahESDataMigratorGUI.Tests
             Assert.Equal(new[] { Path.Combine(_folder, "export1.nhax") }, exporter.Filenames);
             Assert.Equal(exporter.Filenames, Directory.GetFiles(_folder));
             Assert.Equal(new[] { 1 }, PatientIdsIn(exporter.Filenames[0]));
-            Assert.Equal(exception.Message, exporter.GetAllFailedExportPatientIds()[3]);
+            var failed = exporter.GetAllFailedExportPatientIds();
+            Assert.Equal(new[] { 2, 3, 4 }, failed.Keys.OrderBy(x => x));
+            Assert.Equal(exception.Message, failed[2]);
+            Assert.Equal(exception.Message, failed[3]);
         }
 
         [Fact]

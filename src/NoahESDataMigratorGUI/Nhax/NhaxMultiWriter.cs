@@ -139,9 +139,9 @@ namespace NoahESDataMigratorGUI.Nhax
             }
             catch(Exception ex)
             {
-                // Any failure here, including the size error just thrown, is recorded against the
-                // last patient added to the file, and the export continues.
-                FailedExportPatientIds[_patientIdsInCurrentFile.Last()] = ex.Message;
+                // Any failure here, including the size error just thrown, is recorded against
+                // every patient of the file, and the export continues.
+                foreach (var patientNumber in _patientIdsInCurrentFile) FailedExportPatientIds[patientNumber] = ex.Message;
             }
         }
 
@@ -149,11 +149,14 @@ namespace NoahESDataMigratorGUI.Nhax
         {
             _nhaxwriter.Finish();
 
+            var oversized = _maxBytesPerFile > 0 && SizeOfFile(CurrentFilename) > _maxBytesPerFile;
+
             foreach(var patientNumber in _patientIdsInCurrentFile)
             {
-                // Every patient in the closed file gets an entry holding the writer's final
-                // progress text. An id that is already present keeps its existing message.
-                if (!_failedExportPatientIds.Keys.Contains(patientNumber))
+                // Every patient in a closed file over the maximum size gets an entry holding the
+                // writer's final progress text. An id that is already present keeps its existing
+                // message.
+                if (oversized && !_failedExportPatientIds.Keys.Contains(patientNumber))
                 {
                     _failedExportPatientIds.Add(patientNumber, _nhaxwriter.ProgressText);
                 }
