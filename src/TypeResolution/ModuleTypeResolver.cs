@@ -20,10 +20,9 @@ namespace TypeResolution
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void ResolveTypeByToken(int typeToken)
         {
-            System.Type type;
             // 0x2000000 is the TypeDef token table, so a row number of 5 becomes token 0x2000005
             // before it is resolved.
-            type = ManifestModule.ResolveType((typeToken | 0x2000000));
+            ManifestModule.ResolveType(typeToken | 0x2000000);
         }
     }
 }
