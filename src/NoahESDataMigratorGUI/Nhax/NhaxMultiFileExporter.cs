@@ -65,10 +65,7 @@ namespace NoahESDataMigratorGUI.Nhax
                     {
                         if (_aborted == true) break;
 
-                        // patid is cast to int, which is the key type for every later lookup and
-                        // for the failed-patient dictionary.
-                        int patientId = (int)noah4patient.patid;
-                        _nhaxMultiWriter.ExportPatient(patientId);
+                        _nhaxMultiWriter.ExportPatient(noah4patient.patid);
                     }
 
                     page++;
@@ -132,9 +129,7 @@ namespace NoahESDataMigratorGUI.Nhax
                                                 OFFSET {offset} ROWS
                                                 FETCH NEXT {pagesize} ROWS ONLY";
 
-            var noah4patients = _businessApi.DataSource.ExecuteList(SqlCommand.CreateCommand(query, (x) => new Noah4Patient(x.ToRecord()))).ToArray();
-
-            return noah4patients;
+            return _businessApi.DataSource.ExecuteList(SqlCommand.CreateCommand(query, (x) => new Noah4Patient(x.ToRecord()))).ToArray();
         }
 
         public Noah4Patient GetNoah4Patient(int patientId)
@@ -165,9 +160,7 @@ namespace NoahESDataMigratorGUI.Nhax
         {
             // A limit of zero or less reads each table in a single query. A positive limit pages
             // the logbook and adds a tableid column to every row.
-            var actionsList = _maxActionsPerPatient <= 0 ? GetActionsForPatientAllAtOnce(patientID) : GetActionsForPatientOneByOne(patientID);
-
-            return actionsList;
+            return _maxActionsPerPatient <= 0 ? GetActionsForPatientAllAtOnce(patientID) : GetActionsForPatientOneByOne(patientID);
         }
 
         /// <summary>
@@ -263,17 +256,17 @@ namespace NoahESDataMigratorGUI.Nhax
                           WHERE [pat_nr] = { patientID }";
                 actions.AddRange(_businessApi.DataSource.ExecuteList(SqlCommand.CreateCommand(query, DatabaseCommandHandler)).Cast<Noah4Action>());
 
-                var query2 = $"SELECT COUNT(*) FROM [fdm_logbuch] WHERE [patid] = { patientID }";
+                var countQuery = $"SELECT COUNT(*) FROM [fdm_logbuch] WHERE [patid] = { patientID }";
 
                 // The division is done in double so that it rounds up instead of truncating: 250
                 // rows with a limit of 100 gives ceil(2.5) = 3 parts. With no rows the result is 0
                 // and the loop below does not run.
-                var partsize = (int)Math.Ceiling((double)_businessApi.DataSource.ExecuteSingle(SqlCommand.CreateCommand(query2, (x) => (int)x)) / _maxActionsPerPatient);
+                var partCount = (int)Math.Ceiling((double)_businessApi.DataSource.ExecuteSingle(SqlCommand.CreateCommand(countQuery, (x) => (int)x)) / _maxActionsPerPatient);
 
                 // Each part reads the next _maxActionsPerPatient rows; with a limit of 100 the
                 // offsets are 0, 100 and 200. The count and the reads are separate queries, so
                 // rows changed in between can shift the parts.
-                for (var part = 0; part < partsize; ++part)
+                for (var part = 0; part < partCount; ++part)
                 {
                     query = $@"SELECT [fdm_logbuch].[patid], [id] AS [logid], 39FA34AC0000000000000 AS [tableid], [user_uk], [dstamp], [stime], [logtext], [logtag], [mdb_modified]
                            FROM [fdm_logbuch]
@@ -318,8 +311,7 @@ namespace NoahESDataMigratorGUI.Nhax
         private object DatabaseCommandHandler(object cmd)
         {
             // Each row arrives as object and must be an IDataRecord, or this cast throws.
-            var record = ((IDataRecord)cmd).ToRecord();
-            return new Noah4Action(record);
+            return new Noah4Action(((IDataRecord)cmd).ToRecord());
         }
 
         public Dictionary<int, string> GetAllFailedExportPatientIds()
