@@ -193,8 +193,7 @@ namespace NoahESDataMigratorGUI.Nhax
             // opened.
             if (File.Exists(filename))
             {
-                System.IO.FileInfo fi = new System.IO.FileInfo(filename);
-                return fi.Length;
+                return new FileInfo(filename).Length;
             }
 
             return 0;
